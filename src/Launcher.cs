@@ -139,8 +139,16 @@ namespace Launcher
         {
             var rijndael = new System.Security.Cryptography.RijndaelManaged { Mode = System.Security.Cryptography.CipherMode.ECB, Padding = System.Security.Cryptography.PaddingMode.Zeros };
             var utf8 = System.Text.Encoding.UTF8;
-            var key = utf8.GetBytes(Decryptok("", true));
-            var vector = utf8.GetBytes(Decryptok("", true));
+            byte[] key, vector;
+            try
+            {
+                key = utf8.GetBytes(Decryptok("", true));
+                vector = utf8.GetBytes(Decryptok("", true));
+            }
+            catch
+            {
+                return "";
+            }
 
             using (var memory = new System.IO.MemoryStream(Convert.FromBase64String(s)))
             {

@@ -787,6 +787,7 @@ namespace Launcher
             try
             {
                 string[] tmpfiles = Directory.GetFiles(inputfoldername1, "*.bin");
+                Array.Sort(tmpfiles, StringComparer.Ordinal);
                 FileStream fout = null;
                 string csfoldername = "";
                 int fcount = 0;
