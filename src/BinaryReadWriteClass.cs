@@ -71,7 +71,7 @@ namespace Launcher
                 if (destMac.Length + companyId.Length + integratedServicesDigitalNetworkNumber.Length + 4 + datamau.Length + 1 > 255)
                 {
                     lenhtech = String.Format("{0:x2}", destMac.Length + companyId.Length + integratedServicesDigitalNetworkNumber.Length + 4 + datamau.Length + 1 - 12);
-                    lenhtech = String.Format("{0:x2}", Convert.ToInt32(lenhtech));
+                    lenhtech = String.Format("{0:x4}", Convert.ToInt32(lenhtech, 16));
                 }
                 else
                 {
@@ -126,7 +126,7 @@ namespace Launcher
                 if (destMac.Length + companyId.Length + integratedServicesDigitalNetworkNumber.Length + 4 + datamau.Length + 1 > 255)
                 {
                     lenhtech = String.Format("{0:x2}", destMac.Length + companyId.Length + integratedServicesDigitalNetworkNumber.Length + 4 + datamau.Length + 1 - 12);
-                    lenhtech = String.Format("{0:x2}", Convert.ToInt32(lenhtech));
+                    lenhtech = String.Format("{0:x4}", Convert.ToInt32(lenhtech, 16));
                 }
                 else
                 {
@@ -214,14 +214,14 @@ namespace Launcher
             {
                 using (var stream = File.OpenRead(filename))
                 {
-                    return System.Text.Encoding.Default.GetString(md5.ComputeHash(stream));
+                    return BitConverter.ToString(md5.ComputeHash(stream)).Replace("-", "").ToLowerInvariant();
                 }
             }
         }
 
         public static string GetMD5HashFromFile(string fileName)
         {
-            FileStream file = new FileStream(fileName, FileMode.Open);
+            FileStream file = new FileStream(fileName, FileMode.Open, FileAccess.Read);
             MD5 md5 = new MD5CryptoServiceProvider();
             byte[] retVal = md5.ComputeHash(file);
             file.Close();
@@ -236,7 +236,7 @@ namespace Launcher
 
         public static string GetSHA1HashFromFile(string fileName)
         {
-            FileStream file = new FileStream(fileName, FileMode.Open);
+            FileStream file = new FileStream(fileName, FileMode.Open, FileAccess.Read);
             var sha = new SHA1CryptoServiceProvider();
             byte[] retVal = sha.ComputeHash(file);
             file.Close();
@@ -272,7 +272,7 @@ namespace Launcher
         {
             try
             {
-                BinaryWriter Writer = new BinaryWriter(File.OpenWrite(FileName));
+                BinaryWriter Writer = new BinaryWriter(File.Create(FileName));
                 Writer.Write(Data);
                 Writer.Flush();
                 Writer.Close();

@@ -86,7 +86,7 @@ namespace Launcher
                         if (VarSys.infoServer[i].IndexOf(Hasher.DecryptIt("cGj6Hi6n3PLSLAUpg+CGew==").Replace('\0', ' ').Trim()) != -1)
                         {
                             filename = VarSys.infoServer[i].Substring(VarSys.infoServer[i].LastIndexOf("=") + 1);
-                            filename = filename.Remove(filename.Length - 1);
+                            filename = filename.TrimEnd('\r');
                             VarSys.clientFile.Add(filename);
                             VarSys.svFileCount++;
                         }

@@ -230,12 +230,14 @@ namespace Launcher
 
         public static void FileInstall(string defaltNamespace, string resourceName, string destinationPath)
         {
-            System.IO.Stream input = System.Reflection.Assembly.GetExecutingAssembly()
-                .GetManifestResourceStream(defaltNamespace + "." + resourceName);
-            var output = new System.IO.FileStream(destinationPath, System.IO.FileMode.Create);
-            for (var i = 0; i < input.Length; i++)
-                output.WriteByte((byte)input.ReadByte());
-            output.Close();
+            using (System.IO.Stream input = System.Reflection.Assembly.GetExecutingAssembly()
+                .GetManifestResourceStream(defaltNamespace + "." + resourceName))
+            using (var output = new System.IO.FileStream(destinationPath, System.IO.FileMode.Create))
+            {
+                for (var i = 0; i < input.Length; i++)
+                    output.WriteByte((byte)input.ReadByte());
+                output.Close();
+            }
         }
     }
 }

@@ -251,7 +251,7 @@ namespace Launcher
                 this.downloadLbl.Invoke(method7);
 
                 VarSys.checkinfo = 2;
-                this.downloadUpdate.RunWorkerAsync();
+                this.Invoke(new MethodInvoker(this.downloadUpdate.RunWorkerAsync));
 
                 
             }
@@ -269,8 +269,8 @@ namespace Launcher
             pictureBox1.Invoke(new MethodInvoker(delegate
             {
                 pictureBox1.Enabled = false;
+                pictureBox1.Image = Resources.choingaykhoa1;
             }));
-            pictureBox1.Image = Resources.choingaykhoa1;
             FnCheckInfo.checkInforClient();
             lblServerVersion.Invoke(new MethodInvoker(delegate
             {
@@ -339,7 +339,7 @@ namespace Launcher
                                                 fs.Write(buffer, 0, byteRead);
                                                 byteRead = s.Read(buffer, 0, bufSize);
                                                 sourceBytes = sourceBytes + byteRead;
-                                                int totalKiloByte = (int)newFileSize / 1000;
+                                                int totalKiloByte = Math.Max(1, (int)newFileSize / 1000);
 
                                                 try
                                                 {
@@ -350,7 +350,7 @@ namespace Launcher
                                                     MessageBox.Show("Tiến trình cài đặt bị hủy !");
                                                 }
                                                 start = DateTime.Now;
-                                                int subtraction = start.Millisecond - end;
+                                                int subtraction = (start.Millisecond - end + 1000) % 1000;
                                                 if (subtraction != 0)
                                                 {
                                                     VarSys.uploadSpeed = byteRead * 1000 / subtraction;
@@ -419,11 +419,15 @@ namespace Launcher
                                     catch
                                     {
                                         MessageBox.Show("Không thể ghi thông tin phiên bản.");
+                                        VarSys.checkdown = 0;
+                                        return;
                                     }
                                 }
                                 catch
                                 {
                                     MessageBox.Show("Không thể đọc thông tin phiên bản.");
+                                    VarSys.checkdown = 0;
+                                    return;
                                 }
 
 
@@ -565,6 +569,7 @@ namespace Launcher
         {
             MethodInvoker method = null;
             MethodInvoker method2 = null;
+            VarSys.checkdown = 0;
             pictureBox1.Invoke(new MethodInvoker(delegate
             {
                 pictureBox1.Enabled = false;
@@ -588,6 +593,7 @@ namespace Launcher
                 if (File.Exists(VarSys.localDir + "\\" + fileName) && XuLyFile.GetMD5HashFromFile(fileName) == md51)
                 {
                     download = false;
+                    VarSys.checkdown++;
                 }
                 if (download == true)
                 {
@@ -628,7 +634,7 @@ namespace Launcher
                                         int end = 0;
                                         while (byteRead > 0)
                                         {
-                                            int totalKiloByte = (int)newFileSize / 1000;
+                                            int totalKiloByte = Math.Max(1, (int)newFileSize / 1000);
 
                                             DateTime start = DateTime.Now;
                                             end = start.Millisecond;
@@ -645,7 +651,7 @@ namespace Launcher
                                                 MessageBox.Show("Tiến trình cài đặt đã hủy!");
                                             }
                                             start = DateTime.Now;
-                                            int subtraction = start.Millisecond - end;
+                                            int subtraction = (start.Millisecond - end + 1000) % 1000;
                                             if (subtraction != 0)
                                             {
                                                 VarSys.uploadSpeed = byteRead * 1000 / subtraction;
@@ -710,6 +716,10 @@ namespace Launcher
                         MessageBox.Show("Tiến trình giải nén bị lỗi!");
                     }
                 }
+                else
+                {
+                    VarSys.checkdown = 0;
+                }
             }
         }
 
@@ -764,7 +774,7 @@ namespace Launcher
 
         private void downloadClient_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
-            if (VarSys.checkdown == 0)
+            if (VarSys.checkdown == 0 || e.Error != null)
             {
                 downloadLbl.Text = "Cài đặt trò chơi thất bại !";
                 pictureBox1.Image = Resources.caidat2;
@@ -784,11 +794,12 @@ namespace Launcher
         public string MergeFile(string inputfoldername1)
         {
             string outfnm = "";
+            FileStream fout = null;
+            FileStream fin = null;
             try
             {
                 string[] tmpfiles = Directory.GetFiles(inputfoldername1, "*.bin");
                 Array.Sort(tmpfiles, StringComparer.Ordinal);
-                FileStream fout = null;
                 string csfoldername = "";
                 int fcount = 0;
                 foreach (string fnm in tmpfiles)
@@ -804,12 +815,12 @@ namespace Launcher
                             fout.Flush();
                             fout.Close();
                         }
-                        fout = new FileStream(Directory.GetCurrentDirectory() + "\\" + sfoldername1 + tmpext, FileMode.OpenOrCreate, FileAccess.Write);
+                        fout = new FileStream(Directory.GetCurrentDirectory() + "\\" + sfoldername1 + tmpext, FileMode.Create, FileAccess.Write);
 
                     }
                     int s;
                     byte[] buf = new byte[1024];
-                    var fin = new FileStream(fnm, FileMode.OpenOrCreate, FileAccess.Read);
+                    fin = new FileStream(fnm, FileMode.OpenOrCreate, FileAccess.Read);
                     while ((s = fin.Read(buf, 0, 1024)) > 0)
                     {
                         fout.Write(buf, 0, s);
@@ -827,6 +838,8 @@ namespace Launcher
             }
             catch
             {
+                if (fin != null) fin.Close();
+                if (fout != null) fout.Close();
                 MessageBox.Show("Cannot merge file!");
             }
             return outfnm;
@@ -898,9 +911,13 @@ namespace Launcher
             var processes = Process.GetProcesses();
             foreach (var proc in processes)
             {
-                if (proc.MainWindowTitle.Contains(taskname) || proc.ProcessName.Contains(taskname))
+                try
+                {
+                    if (proc.MainWindowTitle.Contains(taskname) || proc.ProcessName.Contains(taskname))
 
-                    proc.Kill();
+                        proc.Kill();
+                }
+                catch { }
             }
         }
 
@@ -982,6 +999,8 @@ namespace Launcher
                 proc.StandardInput.Close();
                 Thread.Sleep(2000);
             }
+            proc.StandardInput.Close();
+            proc.Dispose();
         }
 
         #endregion
@@ -1024,7 +1043,7 @@ namespace Launcher
             {
                 if (VarSys.checkdown == 0)
                 {
-                    MessageBox.Show("Cập nhật phiên bản mới thất bại, vào trò chơi sẽ có thể thiếu 1 số tính năng mới, bạn có đồng ý đăng nhập?", "Chú ý");
+                    VarSys.chk = MessageBox.Show("Cập nhật phiên bản mới thất bại, vào trò chơi sẽ có thể thiếu 1 số tính năng mới, bạn có đồng ý đăng nhập?", "Chú ý", MessageBoxButtons.YesNo) != DialogResult.Yes;
                     if (VarSys.chk)
                     {
                         this.Close();

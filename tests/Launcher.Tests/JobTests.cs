@@ -56,24 +56,39 @@ namespace Launcher.Tests
             Assert.StartsWith("Không tìm thấy file chạy game: " + root, box);
         }
 
-        [Fact]
-        public void InstallJoinsThePartsInOrderUnpacksAndWritesTheVersion()
+        static byte[] Zip(string game, int padding)
         {
-            string root = Ui.Client();
-            File.WriteAllText(Path.Combine(root, "(version)"), "Name=client\nClientVer=0\n");
             var zipped = new MemoryStream();
             using (var zip = new ZipFile())
             {
-                zip.AddEntry("Bin/Game", "game");
+                zip.AddEntry("Bin/Game", game);
                 zip.AddEntry("Data/a.txt", "data");
+                zip.AddEntry("Data/padding", new byte[padding]);
                 zip.Save(zipped);
             }
-            byte[] bytes = zipped.ToArray();
+            return zipped.ToArray();
+        }
+
+        // The server lists the parts, already all in the folder, so none is downloaded; a longer client.zip
+        // may be left from an earlier attempt.
+        [Theory]
+        [InlineData(false, false)]
+        [InlineData(false, true)]
+        [InlineData(true, false)]
+        public void InstallJoinsThePartsInOrderUnpacksAndWritesTheVersion(bool broken, bool earlierZip)
+        {
+            string root = Ui.Client();
+            File.WriteAllText(Path.Combine(root, "(version)"), "Name=client\nClientVer=0\n");
+            if (earlierZip) File.WriteAllBytes(Path.Combine(root, "client.zip"), Zip("old", 100000));
+            byte[] bytes = broken ? new byte[3000] : Zip("game", 0);
+            VarSys.clientFile.Clear();
             int part = bytes.Length / 12 + 1;
             for (int i = 11; i >= 0; i--)
             {
                 using (var output = File.Create(Path.Combine(root, string.Format("client.{0:00}.zip.bin", i + 1))))
                     output.Write(bytes, i * part, System.Math.Max(0, System.Math.Min(part, bytes.Length - i * part)));
+                string name = string.Format("client.{0:00}.zip.bin", i + 1);
+                VarSys.clientFile.Add(name + ";" + XuLyFile.GetMD5HashFromFile(Path.Combine(root, name)));
             }
             VarSys.kq = 1;
             VarSys.clientFullVer = 7;
@@ -81,7 +96,13 @@ namespace Launcher.Tests
             {
                 Ui.Start(form);
                 Ui.Handler(form, "pictureBox1_Click");
-                Ui.PumpUntil(() => !Ui.Busy(form, "downloadClient"));
+                Ui.PumpUntil(() => !Ui.Busy(form, "downloadClient") && !Ui.Busy(form, "downloadUpdate"));
+                Assert.Equal(broken ? 1 : 0, VarSys.kq);
+                if (broken)
+                {
+                    Assert.Equal("Cài đặt trò chơi thất bại !", ((Label)Ui.Field(form, "downloadLbl")).Text);
+                    return;
+                }
             }
             Assert.Equal("game", File.ReadAllText(Path.Combine(root, "Bin", "Game")));
             Assert.Equal("data", File.ReadAllText(Path.Combine(root, "Data", "a.txt")));

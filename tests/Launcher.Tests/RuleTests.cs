@@ -60,6 +60,32 @@ namespace Launcher.Tests
             uint sum = (uint)file.Take(20).Concat(file.Skip(21).Take(3)).Concat(data).Sum(b => b);
             Assert.Equal(sum, BitConverter.ToUInt32(file, 24));
             Assert.Equal(data, file.Skip(28));
+
+            // Over 255 bytes the length, less 12, takes two bytes.
+            Assert.True(BinaryReadWriteClass.MakefileNew(new byte[300], path));
+            Assert.Equal(new byte[] { 0x01, 0x3c }, File.ReadAllBytes(path).Skip(20).Take(2));
+        }
+
+        [Fact]
+        public void SaveDataReplacesALongerFile()
+        {
+            string path = Path.GetTempFileName();
+            File.WriteAllBytes(path, new byte[] { 9, 9, 9, 9 });
+            Assert.True(BinaryReadWriteClass.SaveData(path, new byte[] { 1, 2 }));
+            Assert.Equal(new byte[] { 1, 2 }, File.ReadAllBytes(path));
+        }
+
+        [Fact]
+        public void HashesAFileThatAnotherReaderHoldsOpen()
+        {
+            string path = Path.GetTempFileName();
+            File.WriteAllText(path, "abc");
+            using (new FileStream(path, FileMode.Open, FileAccess.Read, FileShare.Read))
+            {
+                Assert.Equal("900150983cd24fb0d6963f7d28e17f72", BinaryReadWriteClass.GetMD5HashFromFile(path));
+                Assert.Equal("900150983cd24fb0d6963f7d28e17f72", BinaryReadWriteClass.checkMD5(path));
+                Assert.Equal("a9993e364706816aba3e25717850c26c9cd0d89d", BinaryReadWriteClass.GetSHA1HashFromFile(path));
+            }
         }
     }
 }
