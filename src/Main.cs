@@ -177,78 +177,41 @@ namespace Launcher
                 {
                     this.lblClientVersion.Text = "Số tập tin đã tải: " + tmpfiles.Length.ToString();
                 }));
-                MethodInvoker method2 = null;
-                if (method2 == null)
+                this.lblServerVersion.Invoke(new MethodInvoker(delegate
                 {
-                    method2 = delegate
-                    {
-                        this.lblServerVersion.Text = "Tổng tập tin cần tải:   " + VarSys.svFileCount.ToString();
-                    };
-                }
-                this.lblServerVersion.Invoke(method2);
-                MethodInvoker method3 = null;
-                if (method3 == null)
+                    this.lblServerVersion.Text = "Tổng tập tin cần tải:   " + VarSys.svFileCount.ToString();
+                }));
+                this.pictureBox1.Invoke(new MethodInvoker(delegate
                 {
-                    method3 = delegate
-                    {
-                        this.pictureBox1.Image = Resources.caidat2;
-                    };
-                }
-                this.pictureBox1.Invoke(method3);
-                MethodInvoker method4 = null;
-                if (method4 == null)
+                    this.pictureBox1.Image = Resources.caidat2;
+                }));
+                this.downloadLbl.Invoke(new MethodInvoker(delegate
                 {
-                    method4 = delegate
-                    {
-                        this.downloadLbl.Text = "Nhấn \"Cài đặt\" để cài đặt trò chơi.";
-                    };
-                }
-                this.downloadLbl.Invoke(method4);
+                    this.downloadLbl.Text = "Nhấn \"Cài đặt\" để cài đặt trò chơi.";
+                }));
                 VarSys.checkinfo = 1;
             }
             else
             {
                 VarSys.kq = 0;
-                MethodInvoker method = null;
-                MethodInvoker method5 = null;
-                MethodInvoker method6 = null;
                 
-                if (method == null)
+                this.lblClientVersion.Invoke(new MethodInvoker(delegate
                 {
-                    method = delegate
-                    {
-                        this.lblClientVersion.Text = "Phiên bản hiện tại: " + VarSys.clientVer.ToString();
-                    };
-                }
-                this.lblClientVersion.Invoke(method);
+                    this.lblClientVersion.Text = "Phiên bản hiện tại: " + VarSys.clientVer.ToString();
+                }));
 
-                if (method5 == null)
+                this.lblServerVersion.Invoke(new MethodInvoker(delegate
                 {
-                    method5 = delegate
-                    {
-                        this.lblServerVersion.Text = "Phiên bản mới nhất: " + VarSys.serverVer;
-                    };
-                }
-                this.lblServerVersion.Invoke(method5);
-                if (method6 == null)
+                    this.lblServerVersion.Text = "Phiên bản mới nhất: " + VarSys.serverVer;
+                }));
+                this.pictureBox1.Invoke(new MethodInvoker(delegate
                 {
-                    method6 = delegate
-                    {
-                        this.pictureBox1.Image = Resources.choingay;
-                    };
-                }
-                this.pictureBox1.Invoke(method6);
-                MethodInvoker method7 = null;
-                if (method7 == null)
+                    this.pictureBox1.Image = Resources.choingay;
+                }));
+                this.downloadLbl.Invoke(new MethodInvoker(delegate
                 {
-                    method7 = delegate
-                    {
-                        this.downloadLbl.Text = "Đang kiểm tra phiên bản..."; 
-                       
-                    };
-
-                }
-                this.downloadLbl.Invoke(method7);
+                    this.downloadLbl.Text = "Đang kiểm tra phiên bản...";
+                }));
 
                 VarSys.checkinfo = 2;
                 this.Invoke(new MethodInvoker(this.downloadUpdate.RunWorkerAsync));
@@ -380,22 +343,17 @@ namespace Launcher
                                         {
                                             e2.Extract(VarSys.gameRoot, ExtractExistingFileAction.OverwriteSilently);
                                         }
-                                        MethodInvoker method = null;
 
                                         value++;
-                                        if (method == null)
+                                        downloadLbl.Invoke(new MethodInvoker(delegate
                                         {
-                                            method = delegate
+                                            downloadLbl.Text = "Đang giải nén " + value.ToString() + " / " + filecout.ToString() + " files";
+                                            progressBar1.Invoke(new MethodInvoker(delegate
                                             {
-                                                downloadLbl.Text = "Đang giải nén " + value.ToString() + " / " + filecout.ToString() + " files";
-                                                progressBar1.Invoke(new MethodInvoker(delegate
-                                                {
-                                                    int per = value * 100 / filecout;
-                                                    progressBar1.Value = per;
-                                                }));
-                                            };
-                                        }
-                                        downloadLbl.Invoke(method);
+                                                int per = value * 100 / filecout;
+                                                progressBar1.Value = per;
+                                            }));
+                                        }));
 
                                     }
                                 }
@@ -464,34 +422,22 @@ namespace Launcher
             VarSys.trungbinh += VarSys.uploadSpeed;
             if (dem == 1000)
             {
-                MethodInvoker method3 = null;
-                MethodInvoker method = null;
                 double uploadSpeedAvgMB = VarSys.trungbinh / (dem - 1) / 1024.0 / 1024.0;
 
                 if (uploadSpeedAvgMB < 1.0)
                 {
-                    if (method3 == null)
+                    txtnetworkinfo.Invoke(new MethodInvoker(delegate
                     {
-                        method3 = delegate
-                        {
-                            double gte = (uploadSpeedAvgMB * 1024.0);
-                            txtnetworkinfo.Text = "Tốc độ tải: " + (gte.ToString("C0")).Replace("$", "") + " Kb/s";
-                        };
-                    }
-
-                    txtnetworkinfo.Invoke(method3);
+                        double gte = (uploadSpeedAvgMB * 1024.0);
+                        txtnetworkinfo.Text = "Tốc độ tải: " + (gte.ToString("C0")).Replace("$", "") + " Kb/s";
+                    }));
                 }
                 else
                 {
-                    if (method == null)
+                    txtnetworkinfo.Invoke(new MethodInvoker(delegate
                     {
-                        method = delegate
-                        {
-                            txtnetworkinfo.Text = "Tốc độ tải: " + (uploadSpeedAvgMB.ToString("C1")).Replace("$", "") + " Mb/s";
-                        };
-                    }
-
-                    txtnetworkinfo.Invoke(method);
+                        txtnetworkinfo.Text = "Tốc độ tải: " + (uploadSpeedAvgMB.ToString("C1")).Replace("$", "") + " Mb/s";
+                    }));
                 }
                 VarSys.trungbinh = 0;
                 dem = 0;
@@ -509,52 +455,31 @@ namespace Launcher
 
         private void downloadUpdate_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {   
-            MethodInvoker method = null;
-            MethodInvoker method12 = null;
-            MethodInvoker method2 = null;
-            MethodInvoker method9 = null;
-
             if (VarSys.checkdown == 0)
             {
                 progressBar1.Value = 0;
-                if (method == null)
+                downloadLbl.Invoke(new MethodInvoker(delegate
                 {
-                    method = delegate
-                    {
-                        downloadLbl.Text = "Cập nhật phiên bản mới thất bại!";
-                    };
-                }
-                downloadLbl.Invoke(method);
+                    downloadLbl.Text = "Cập nhật phiên bản mới thất bại!";
+                }));
                 pictureBox1.Image = Resources.choingay;
-                if (method12 == null)
+                pictureBox1.Invoke(new MethodInvoker(delegate
                 {
-                    method12 = delegate
-                    {
-                        pictureBox1.Enabled = true;
-                    };
-                }
-                pictureBox1.Invoke(method12);
+                    pictureBox1.Enabled = true;
+                }));
             }
             else if (VarSys.checkdown == 999)
             {
                 progressBar1.Value = 100;
-                if (method2 == null)
+                downloadLbl.Invoke(new MethodInvoker(delegate
                 {
-                    method2 = delegate
-                    {
-                        downloadLbl.Text = "Cập nhật thành công. Phiên bản đang sử dụng là mới nhất";
-                    };
-                }
-                downloadLbl.Invoke(method2);
+                    downloadLbl.Text = "Cập nhật thành công. Phiên bản đang sử dụng là mới nhất";
+                }));
                 pictureBox1.Image = Resources.choingay;
-                if (method9 == null)
+                pictureBox1.Invoke(new MethodInvoker(delegate
                 {
-                    method9 = delegate
-                    {
-                        pictureBox1.Enabled = true;
-                    };
-                }
-                pictureBox1.Invoke(method9);                
+                    pictureBox1.Enabled = true;
+                }));
                 XuLyViRut.RunWorkerAsync();
             }
             else
@@ -567,8 +492,6 @@ namespace Launcher
 
         private void downloadClient_DoWork(object sender, DoWorkEventArgs e)
         {
-            MethodInvoker method = null;
-            MethodInvoker method2 = null;
             VarSys.checkdown = 0;
             pictureBox1.Invoke(new MethodInvoker(delegate
             {
@@ -661,14 +584,10 @@ namespace Launcher
                                     }
                                 }
                             }
-                            if (method == null)
+                            progressBar1.Invoke(new MethodInvoker(delegate
                             {
-                                method = delegate
-                                {
-                                    progressBar1.Value = 100;
-                                };
-                            }
-                            progressBar1.Invoke(method);
+                                progressBar1.Value = 100;
+                            }));
                             VarSys.checkdown++;
                             flag6 = true;
                             break;
@@ -695,14 +614,10 @@ namespace Launcher
             else
             {
 
-                if (method2 == null)
+                downloadLbl.Invoke(new MethodInvoker(delegate
                 {
-                    method2 = delegate
-                    {
-                        downloadLbl.Text = "Đang tiến hành ghép file vui lòng đợi giây lát...";
-                    };
-                }
-                downloadLbl.Invoke(method2);
+                    downloadLbl.Text = "Đang tiến hành ghép file vui lòng đợi giây lát...";
+                }));
                 string mergedFileName = MergeFile(VarSys.localDir);
                 if (!mergedFileName.Equals(""))
                 {
@@ -729,34 +644,22 @@ namespace Launcher
             VarSys.trungbinh += VarSys.uploadSpeed;
             if (dem == 1000)
             {
-                MethodInvoker method3 = null;
-                MethodInvoker method = null;
                 double uploadSpeedAvgMB = VarSys.trungbinh / (dem - 1) / 1024.0 / 1024.0;
 
                 if (uploadSpeedAvgMB < 1.0)
                 {
-                    if (method3 == null)
+                    txtnetworkinfo.Invoke(new MethodInvoker(delegate
                     {
-                        method3 = delegate
-                        {
-                            double gte = (uploadSpeedAvgMB * 1024.0);
-                            txtnetworkinfo.Text = "Tốc độ tải: " + (gte.ToString("C0")).Replace("$", "") + " Kb/s";
-                        };
-                    }
-
-                    txtnetworkinfo.Invoke(method3);
+                        double gte = (uploadSpeedAvgMB * 1024.0);
+                        txtnetworkinfo.Text = "Tốc độ tải: " + (gte.ToString("C0")).Replace("$", "") + " Kb/s";
+                    }));
                 }
                 else
                 {
-                    if (method == null)
+                    txtnetworkinfo.Invoke(new MethodInvoker(delegate
                     {
-                        method = delegate
-                        {
-                            txtnetworkinfo.Text = "Tốc độ tải: " + (uploadSpeedAvgMB.ToString("C1")).Replace("$", "") + " Mb/s";
-                        };
-                    }
-
-                    txtnetworkinfo.Invoke(method);
+                        txtnetworkinfo.Text = "Tốc độ tải: " + (uploadSpeedAvgMB.ToString("C1")).Replace("$", "") + " Mb/s";
+                    }));
                 }
                 VarSys.trungbinh = 0;
                 dem = 0;
@@ -850,29 +753,19 @@ namespace Launcher
 
             using (ZipFile zip = ZipFile.Read(file))
             {
-                MethodInvoker method = null;
-                MethodInvoker method2 = null;
                 int filecout = int.Parse(zip.Count.ToString());
                 int value = 0;
                 foreach (ZipEntry e2 in zip)
                 {
                     value++;
-                    if (method == null)
+                    downloadLbl.Invoke(new MethodInvoker(delegate
                     {
-                        method = delegate
-                        {
-                            downloadLbl.Text = "Đang giải nén " + value.ToString() + " / " + filecout.ToString() + " files...";
-                        };
-                    }
-                    downloadLbl.Invoke(method);
-                    if (method2 == null)
+                        downloadLbl.Text = "Đang giải nén " + value.ToString() + " / " + filecout.ToString() + " files...";
+                    }));
+                    progressBar1.Invoke(new MethodInvoker(delegate
                     {
-                        method2 = delegate
-                        {
-                            progressBar1.Value = value * 100 / filecout;
-                        };
-                    }
-                    progressBar1.Invoke(method2);
+                        progressBar1.Value = value * 100 / filecout;
+                    }));
 
                     if (IsEntryInsideFolder(VarSys.gameRoot, e2.FileName))
                     {
