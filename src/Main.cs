@@ -249,18 +249,18 @@ namespace Launcher
                 foreach (string file in VarSys.pathFile)
                 {
                     string cVer = file.Substring(0, file.IndexOf("-"));
-                    string cString = file.Substring(file.IndexOf("-") + 1, 6);
+                    string newVer = file.Substring(file.IndexOf("-") + 1, 6);
                     string tmp = file.Substring(file.LastIndexOf("=") + 1);
                     string fName = tmp.Substring(0, tmp.LastIndexOf(";"));
-                    string md53 = file.Substring(file.LastIndexOf(";") + 1);
-                    string lfile = "Path" + cVer + "-" + cString + ".zip";
+                    string expectedMD5 = file.Substring(file.LastIndexOf(";") + 1);
+                    string lfile = "Path" + cVer + "-" + newVer + ".zip";
                     if (int.Parse(cVer) == VarSys.clientVer)
                     {
                         foreach (string pro in VarSys.clientProfile.ProcessNames)
                         {
                             XuLyFile.KillProcByName(pro);
                         }
-                        bool flag3 = false;
+                        bool downloaded = false;
                         for (int i = 0; i < 30; i++)
                         {
                             string link = VarSys.getlink();
@@ -326,32 +326,31 @@ namespace Launcher
                                 }
 
                                 //Kiểm tra md5
-                                string md52 = XuLyFile.GetMD5HashFromFile(lfile);
-                                if (!md53.Contains(md52))
+                                string actualMD5 = XuLyFile.GetMD5HashFromFile(lfile);
+                                if (!expectedMD5.Contains(actualMD5))
                                 {
-                                    MessageBox.Show("Tải tập tin " + md53 + " bị lỗi, nhấn OK để khởi động lại chương trình.", "Thông báo");
+                                    MessageBox.Show("Tải tập tin " + expectedMD5 + " bị lỗi, nhấn OK để khởi động lại chương trình.", "Thông báo");
                                     Application.Restart();
                                     return;
                                 }
                                 using (ZipFile zip = ZipFile.Read(lfile))
                                 {
-                                    int filecout = int.Parse(zip.Count.ToString());
+                                    int fileCount = zip.Count;
                                     int value = 0;
-                                    foreach (ZipEntry e2 in zip)
+                                    foreach (ZipEntry entry in zip)
                                     {
-                                        if (IsEntryInsideFolder(VarSys.gameRoot, e2.FileName))
+                                        if (IsEntryInsideFolder(VarSys.gameRoot, entry.FileName))
                                         {
-                                            e2.Extract(VarSys.gameRoot, ExtractExistingFileAction.OverwriteSilently);
+                                            entry.Extract(VarSys.gameRoot, ExtractExistingFileAction.OverwriteSilently);
                                         }
 
                                         value++;
                                         downloadLbl.Invoke(new MethodInvoker(delegate
                                         {
-                                            downloadLbl.Text = "Đang giải nén " + value.ToString() + " / " + filecout.ToString() + " files";
+                                            downloadLbl.Text = "Đang giải nén " + value.ToString() + " / " + fileCount.ToString() + " files";
                                             progressBar1.Invoke(new MethodInvoker(delegate
                                             {
-                                                int per = value * 100 / filecout;
-                                                progressBar1.Value = per;
+                                                progressBar1.Value = value * 100 / fileCount;
                                             }));
                                         }));
 
@@ -366,7 +365,7 @@ namespace Launcher
                                     {
                                         if (verFile[k].IndexOf("ClientVer") != -1)
                                         {
-                                            verFile[k] = "ClientVer=" + cString;
+                                            verFile[k] = "ClientVer=" + newVer;
                                         }
                                     }
                                     try
@@ -391,16 +390,16 @@ namespace Launcher
 
                                 XuLyFile.deleteFile(lfile);
                                 VarSys.checkdown++;
-                                flag3 = true;
+                                downloaded = true;
                                 break;
                                 
                             }
                             catch
                             {
-                                flag3 = false;
+                                downloaded = false;
                             }
                         }
-                        if (!flag3)
+                        if (!downloaded)
                         {
                             VarSys.checkdown = 0;
                             MessageBox.Show("Không tìm thấy tập tin: " + lfile);
@@ -428,15 +427,15 @@ namespace Launcher
                 {
                     txtnetworkinfo.Invoke(new MethodInvoker(delegate
                     {
-                        double gte = (uploadSpeedAvgMB * 1024.0);
-                        txtnetworkinfo.Text = "Tốc độ tải: " + (gte.ToString("C0")).Replace("$", "") + " Kb/s";
+                        double uploadSpeedAvgKB = uploadSpeedAvgMB * 1024.0;
+                        txtnetworkinfo.Text = "Tốc độ tải: " + uploadSpeedAvgKB.ToString("C0").Replace("$", "") + " Kb/s";
                     }));
                 }
                 else
                 {
                     txtnetworkinfo.Invoke(new MethodInvoker(delegate
                     {
-                        txtnetworkinfo.Text = "Tốc độ tải: " + (uploadSpeedAvgMB.ToString("C1")).Replace("$", "") + " Mb/s";
+                        txtnetworkinfo.Text = "Tốc độ tải: " + uploadSpeedAvgMB.ToString("C1").Replace("$", "") + " Mb/s";
                     }));
                 }
                 VarSys.trungbinh = 0;
@@ -504,7 +503,7 @@ namespace Launcher
             foreach (string file in VarSys.clientFile)
             {
                 string fileName = file.Remove(file.Length - 33);
-                string md51 = file.Substring(file.LastIndexOf(";") + 1);
+                string expectedMD5 = file.Substring(file.LastIndexOf(";") + 1);
                 bool download = true;
 
                 lblClientVersion.Invoke(new MethodInvoker(delegate
@@ -513,14 +512,14 @@ namespace Launcher
                 }));
 
 
-                if (File.Exists(VarSys.localDir + "\\" + fileName) && XuLyFile.GetMD5HashFromFile(fileName) == md51)
+                if (File.Exists(VarSys.localDir + "\\" + fileName) && XuLyFile.GetMD5HashFromFile(fileName) == expectedMD5)
                 {
                     download = false;
                     VarSys.checkdown++;
                 }
                 if (download == true)
                 {
-                    bool flag6 = false;
+                    bool downloaded = false;
                     for (int j = 0; j < 30; j++)
                     {
                         string link = VarSys.getlink();
@@ -589,15 +588,15 @@ namespace Launcher
                                 progressBar1.Value = 100;
                             }));
                             VarSys.checkdown++;
-                            flag6 = true;
+                            downloaded = true;
                             break;
                         }
                         catch
                         {
-                            flag6 = false;
+                            downloaded = false;
                         }
                     }
-                    if (!flag6)
+                    if (!downloaded)
                     {
                         VarSys.checkdown = 0;
                         MessageBox.Show(Hasher.DecryptIt(DtwithnoZero.ma1382118).Replace("\0", " ").Trim() + fileName);
@@ -650,15 +649,15 @@ namespace Launcher
                 {
                     txtnetworkinfo.Invoke(new MethodInvoker(delegate
                     {
-                        double gte = (uploadSpeedAvgMB * 1024.0);
-                        txtnetworkinfo.Text = "Tốc độ tải: " + (gte.ToString("C0")).Replace("$", "") + " Kb/s";
+                        double uploadSpeedAvgKB = uploadSpeedAvgMB * 1024.0;
+                        txtnetworkinfo.Text = "Tốc độ tải: " + uploadSpeedAvgKB.ToString("C0").Replace("$", "") + " Kb/s";
                     }));
                 }
                 else
                 {
                     txtnetworkinfo.Invoke(new MethodInvoker(delegate
                     {
-                        txtnetworkinfo.Text = "Tốc độ tải: " + (uploadSpeedAvgMB.ToString("C1")).Replace("$", "") + " Mb/s";
+                        txtnetworkinfo.Text = "Tốc độ tải: " + uploadSpeedAvgMB.ToString("C1").Replace("$", "") + " Mb/s";
                     }));
                 }
                 VarSys.trungbinh = 0;
@@ -753,23 +752,23 @@ namespace Launcher
 
             using (ZipFile zip = ZipFile.Read(file))
             {
-                int filecout = int.Parse(zip.Count.ToString());
+                int fileCount = zip.Count;
                 int value = 0;
-                foreach (ZipEntry e2 in zip)
+                foreach (ZipEntry entry in zip)
                 {
                     value++;
                     downloadLbl.Invoke(new MethodInvoker(delegate
                     {
-                        downloadLbl.Text = "Đang giải nén " + value.ToString() + " / " + filecout.ToString() + " files...";
+                        downloadLbl.Text = "Đang giải nén " + value.ToString() + " / " + fileCount.ToString() + " files...";
                     }));
                     progressBar1.Invoke(new MethodInvoker(delegate
                     {
-                        progressBar1.Value = value * 100 / filecout;
+                        progressBar1.Value = value * 100 / fileCount;
                     }));
 
-                    if (IsEntryInsideFolder(VarSys.gameRoot, e2.FileName))
+                    if (IsEntryInsideFolder(VarSys.gameRoot, entry.FileName))
                     {
-                        e2.Extract(VarSys.gameRoot, ExtractExistingFileAction.OverwriteSilently);
+                        entry.Extract(VarSys.gameRoot, ExtractExistingFileAction.OverwriteSilently);
                     }
                 }
                 return true;
