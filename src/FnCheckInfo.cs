@@ -8,7 +8,7 @@ namespace Launcher
 {
     class FnCheckInfo
     {
-        public static void checkinforserver()
+        public static void checkInfoServer()
         {
             try
             {
@@ -115,7 +115,7 @@ namespace Launcher
             }
         }
 
-        public static void checkInforClient()
+        public static void checkInfoClient()
         {
             try
             {
@@ -158,7 +158,7 @@ namespace Launcher
             }
         }
 
-        public static void checkluancherupdate()
+        public static void checkLauncherUpdate()
         {
             if (VarSys.launClientVer != "" && VarSys.launcherVer != "")
             {

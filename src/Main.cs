@@ -144,18 +144,18 @@ namespace Launcher
                 this.progressBar1.Value = 10;
             }));
             #region ChecK Info
-            FnCheckInfo.checkinforserver();
+            FnCheckInfo.checkInfoServer();
             this.progressBar1.Invoke(new MethodInvoker(delegate
             {
                 this.progressBar1.Value = 20;
             }));
-            FnCheckInfo.checkInforClient();
+            FnCheckInfo.checkInfoClient();
 
             this.progressBar1.Invoke(new MethodInvoker(delegate
             {
                 this.progressBar1.Value = 30;
             }));
-            FnCheckInfo.checkluancherupdate();
+            FnCheckInfo.checkLauncherUpdate();
             this.progressBar1.Invoke(new MethodInvoker(delegate
             {
                 this.progressBar1.Value = 35;
@@ -234,7 +234,7 @@ namespace Launcher
                 pictureBox1.Enabled = false;
                 pictureBox1.Image = Resources.choingaykhoa1;
             }));
-            FnCheckInfo.checkInforClient();
+            FnCheckInfo.checkInfoClient();
             lblServerVersion.Invoke(new MethodInvoker(delegate
             {
                 this.lblServerVersion.Text = "Phiên bản mới nhất: " + VarSys.serverVer;
